@@ -1,0 +1,7 @@
+namespace CoreMechanincs
+{
+    public enum BrickColor
+    {
+        None
+    }
+}

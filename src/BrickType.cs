@@ -1,0 +1,9 @@
+namespace CoreMechanincs
+{
+    public enum BrickType
+    {
+        Cube,
+        Bomb,
+        Petard
+    }
+}
