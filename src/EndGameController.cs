@@ -15,7 +15,6 @@ namespace CoreMechanincs
         private Transform target;
         private Cell[][] map;
         private bool done;
-        private bool planted;
 
         public void FinishLevel(ref Cell[][] cellMap, Transform turnsTarget, int turnsLeft,
             Action<int> updateTurns, Action finishCallback)
@@ -49,6 +48,12 @@ namespace CoreMechanincs
 
         public void GiveBonuses()
         {
+            // Each special piece that went off reports back here; bonuses wait for the last one.
+            if (actionCount > 0 && --actionCount > 0)
+            {
+                return;
+            }
+
             if (turnsLeft == 0 && !done)
             {
                 done = true;
@@ -56,15 +61,9 @@ namespace CoreMechanincs
                 return;
             }
 
-            // Reached again when a cleared special piece reports back; the callback fires only
-            // once bonuses were planted, and any earlier call does nothing.
+            // Reached again when a bonus that went off reports back; the last detonation finishes.
             if (done)
             {
-                if (planted)
-                {
-                    finishCallback();
-                }
-
                 return;
             }
 
@@ -114,28 +113,24 @@ namespace CoreMechanincs
                 });
             }
 
-            planted = true;
-
             // Waits a little longer than the last placement (at 0.15 * (turnsLeft - 1)), so every
             // bonus is placed before detonation starts; with 4 turns that is 0.72s against 0.45s.
             DOVirtual.DelayedCall(turnsLeft * 0.18f, () =>
             {
-                for (int i = 0; i < cells.Count; i++)
+                for (int i = 0; i <= cells.Count; i++)
                 {
                     int safeI = i;
 
                     DOVirtual.DelayedCall(0.15f * i, () =>
                     {
-                        if (cells[safeI].GetCurrentBrick() != null &&
+                        if (safeI < cells.Count && cells[safeI].GetCurrentBrick() != null &&
                             cells[safeI].GetCurrentBrick().GetBrickType() != BrickType.Cube)
                         {
                             cells[safeI].Clear(false);
                         }
 
-                        // cells holds at most turnsLeft entries, so safeI only reaches turnsLeft -
-                        // 1 and this branch is not reached; the finish callback comes from a later
-                        // GiveBonuses call, which sees planted set.
-                        if (safeI == turnsLeft)
+                        // One step after the last bonus, even with none placed.
+                        if (safeI == cells.Count)
                         {
                             DOVirtual.DelayedCall(1, () => { finishCallback(); });
                         }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using DG.Tweening;
 using UnityEngine;
 
 namespace CoreMechanincs
@@ -40,13 +41,12 @@ namespace CoreMechanincs
                 turns => Debug.Log("Turns left: " + turns), () => Debug.Log("Level finished"));
         }
 
-        // Clears the cells within reach; reports back once no special piece is left.
+        // Clears the cells within reach; reports back once the blast has spread, a ring each 0.15s.
         public void Blast(Brick brick, int reach)
         {
             Vector3 at = brick.transform.position;
-            Cell[] cells = board.SelectMany(row => row).ToArray();
 
-            foreach (Cell cell in cells)
+            foreach (Cell cell in board.SelectMany(row => row))
             {
                 if (Math.Max(Math.Abs(cell.transform.position.x - at.x), Math.Abs(cell.transform.position.y - at.y)) <= reach)
                 {
@@ -54,10 +54,7 @@ namespace CoreMechanincs
                 }
             }
 
-            if (!cells.Any(cell => cell.GetCurrentBrick()?.BrickAction != null))
-            {
-                endGameController.GiveBonuses();
-            }
+            DOVirtual.DelayedCall(0.15f * reach, endGameController.GiveBonuses);
         }
     }
 }

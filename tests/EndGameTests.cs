@@ -74,22 +74,23 @@ public class EndGameTests
             Assert.Equal(reached, grid.board[row][col].IsEmpty);
         }
 
-        Assert.Equal(turns == 0 ? 1 : 0, finished);
+        DOVirtual.Advance(0.2f);
+        Assert.Equal((0, 0), (shown, finished));
         Program.RunFrames();
         Assert.Equal((turns, 1), (shown, finished));
     }
 
     [Fact]
-    public void NoCubeStillCountsDownAndPlacesNoBonus()
+    public void NoCubeStillCountsDownPlacesNoBonusAndFinishes()
     {
         GridController grid = Board();
         Array.ForEach(grid.board.SelectMany(cells => cells).ToArray(), cell => cell.Clear(true));
 
-        int shown = 0;
-        grid.endGameController.FinishLevel(ref grid.board, grid.turnsCounter, 3, _ => shown++, null);
+        int shown = 0, finished = 0;
+        grid.endGameController.FinishLevel(ref grid.board, grid.turnsCounter, 3, _ => shown++, () => finished++);
         Program.RunFrames();
 
-        Assert.Equal(3, shown);
+        Assert.Equal((3, 1), (shown, finished));
         Assert.All(Bricks(grid), Assert.Null);
     }
 }
