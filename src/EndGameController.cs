@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using DG.Tweening;
 using UnityEngine;
 
@@ -88,7 +87,7 @@ namespace CoreMechanincs
                     {
                         int chance = UnityEngine.Random.Range(0, 100);
 
-                        Brick brick = null;
+                        Brick brick;
 
                         if (chance < 50)
                         {
@@ -167,9 +166,7 @@ namespace CoreMechanincs
 
         private void ChangeSpriteOrder(Brick brick)
         {
-            SpriteRenderer[] renderers = brick.transform.GetComponentsInChildren<SpriteRenderer>();
-
-            foreach (var renderer in renderers)
+            foreach (var renderer in brick.transform.GetComponentsInChildren<SpriteRenderer>())
             {
                 renderer.sortingLayerName = "Overlay";
             }
